@@ -28,7 +28,7 @@ public class ArenaController : MonoBehaviour
 
     public static void PlayerDied(PlayerArena dead)
     {
-        UIGamePlayController ui = GameObject.Find("UIGamePlay").GetComponent<UIGamePlayController>();
+        UIGamePlayController ui = FindObjectOfType<UIGamePlayController>();
         if (dead.photonView.isMine)
         {
             streak = 0;

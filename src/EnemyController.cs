@@ -38,7 +38,7 @@ public class EnemyController : MonoBehaviour
         Destroy(gameObject);
         if (GameManager.stage >= 100 && GameManager.stage < 110 && GameManager.AllEnemy.Count == 0)
         {
-            GameObject.Find("UIGamePlay").GetComponent<UIGamePlayController>().Win();
+            FindObjectOfType<UIGamePlayController>().Win();
         }
     }
 }

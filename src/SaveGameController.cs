@@ -42,7 +42,7 @@ public static class SaveGameController
 
     static void Upload(string tag, object value)
     {
-        ES2Web web = new ES2Web("http://savegames.example/StickmanGhost2/ES2.php?webfilename=" + LoginSocial._myFile
+        ES2Web web = new ES2Web("http://savegames.example/ES2.php?webfilename=" + LoginSocial._myFile
             + "&webusername=YOUR_WEB_USERNAME&webpassword=YOUR_WEB_PASSWORD&tag=" + tag);
         // SaveAllGame is static, so the upload coroutine is driven to its end here.
         IEnumerator run = web.Upload(value);

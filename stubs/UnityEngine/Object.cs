@@ -14,6 +14,7 @@ namespace UnityEngine
         public virtual string name { get => objectName; set => objectName = value; }
 
         public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
+        public static T FindObjectOfType<T>() where T : Object => Engine.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
         public static void DontDestroyOnLoad(Object obj) => Engine.Root(obj).persistent = true;
         public static Object Instantiate(Object original) => Engine.Instantiate(original, null, null);
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null, null);
