@@ -71,6 +71,7 @@ public static class Program
         tk2dSprite sprite = t.GetComponent<tk2dSprite>();
         if (sprite != null && sprite.spriteName != null) info += " sprite=" + sprite.spriteName;
         if (sprite is tk2dClippedSprite clip) info += " clip=" + clip.ClipRect;
+        if (t.parent == null) info += " at " + (Vector2)t.position;
         Console.WriteLine(indent + t.name + info);
         foreach (Transform child in t)
             if (child.gameObject.activeSelf) Show(child, indent + "  ");

@@ -5,6 +5,12 @@ public class SelectMapController : MonoBehaviour
 {
     public tk2dTextMesh textMeshCoin, textMeshGem;
 
+    void Start()
+    {
+        // Back from a battle: the menu music plays again.
+        GameManager.isMSGamePlay = false;
+    }
+
     void Update()
     {
         textMeshCoin.text = GameManager.totalCoin.ToString();

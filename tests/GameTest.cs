@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -15,20 +16,36 @@ public abstract class GameTest
     protected readonly StringWriter Output = new StringWriter();
     protected readonly string SaveDir = Path.Combine(Path.GetTempPath(), "save-test-" + Guid.NewGuid().ToString("N"));
 
+    // The game's static fields as their type initializers left them; a type initializer runs only once,
+    // so each test gets fresh copies of these values.
+    static readonly (FieldInfo field, object value)[] Initial;
+
     static GameTest()
     {
         Scenes.Register();
+        Initial = typeof(GameManager).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition)
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
+            .Select(f => (f, Copy(f.GetValue(null)))).ToArray();
+    }
+
+    // Arrays (also jagged) and lists are copied, so that a test's changes to them don't outlive it.
+    static object Copy(object value)
+    {
+        if (value is Array a)
+        {
+            Array copy = (Array)a.Clone();
+            for (int i = 0; i < copy.Length; i++)
+                copy.SetValue(Copy(copy.GetValue(i)), i);
+            return copy;
+        }
+        return value is IList list ? Activator.CreateInstance(value.GetType(), list) : value;
     }
 
     protected GameTest()
     {
         Engine.Reset();
-        foreach (Type t in typeof(GameManager).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
-        {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
-                f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            t.TypeInitializer?.Invoke(null, null);
-        }
+        foreach ((FieldInfo field, object value) in Initial)
+            field.SetValue(null, Copy(value));
         Environment.SetEnvironmentVariable("SIGNIN_USER_ID", null);
         Environment.SetEnvironmentVariable("SAVE_SERVER_DIR", SaveDir);
         Console.SetOut(Output);
