@@ -5,9 +5,10 @@ public class SelectMapController : MonoBehaviour
 {
     public tk2dTextMesh textMeshCoin, textMeshGem;
 
-    void Start()
+    void Awake()
     {
-        // Back from a battle: the menu music plays again.
+        // Back from a battle, left paused or slowed: time runs and the menu music plays again.
+        Time.timeScale = 1;
         GameManager.isMSGamePlay = false;
     }
 
