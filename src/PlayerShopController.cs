@@ -39,7 +39,7 @@ public class PlayerShopController : MonoBehaviour
         }
         else
         {
-            if (count < 3)
+            if (count <= 3)
             {
                 skeleton1.AnimationName = "attack1";
             }

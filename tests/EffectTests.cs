@@ -1,0 +1,94 @@
+using System.Linq;
+using Spine.Unity;
+using UnityEngine;
+using Xunit;
+
+public class EffectTests : GameTest
+{
+    static void Battle()
+    {
+        Load(Scenes.First);
+        Load("LoadingGamePlay");
+    }
+
+    [Fact]
+    public void CompleteAnimHitsNearEnemiesThenItsFacingSideAndTriggeredOnesAndTheShieldIdles()
+    {
+        GameManager.levelWeapon[6] = 12;
+        Battle();
+        Input("spawn Skill/Shield 0 -2", "tap UIGamePlay StartInstanceStage1", "wait 0.3");
+        // The first wave's three enemies, where their walking would have taken them.
+        GameObject[] enemies = GameManager.AllEnemy.ToArray();
+        for (int i = 0; i < 3; i++)
+            enemies[i].transform.position = new Vector3(new[] { 1, -4, 4 }[i], -2.05f, 0);
+        Input("spawn Skill/CompleteAnim 0 -2", "wait 0.1");
+        Assert.Equal(enemies.Skip(1), GameManager.AllEnemy);
+        Input("wait 0.5");
+        Assert.Equal(enemies.Skip(2), GameManager.AllEnemy);
+        Input("wait 0.5", "spawn Skill/CompleteAnim 12 -2");
+        Find<CompleteAnim>("CompleteAnim(Clone)").type = 5;
+        Input("wait 0.1");
+        Find("CompleteAnim(Clone)").SendMessage("OnTriggerEnter2D", enemies[2].GetComponent<Collider2D>());
+        Assert.Empty(GameManager.AllEnemy);
+        Assert.Equal(3, GameManager.countEnemy);
+        SkeletonAnimation shield = Find<SkeletonAnimation>("skeletonShield");
+        Assert.Equal(new[] { "k3", "idle" }, new[] { shield.initialSkinName, shield.AnimationName });
+        Input("wait 14");
+        Assert.Equal(0, Count("Shield(Clone)"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    // 10, 50, 120 and 240 hits start the four tiers.
+    [Theory]
+    [InlineData(10, 1)]
+    [InlineData(49, 1)]
+    [InlineData(50, 2)]
+    [InlineData(120, 3)]
+    [InlineData(240, 4)]
+    public void ComboCountsHitsRaisesTheDamageTierAndResetsAfter3Seconds(int hits, int tier)
+    {
+        Battle();
+        ComBoController combo = Find<ComBoController>("ComBo");
+        for (int i = 0; i < hits; i++)
+            combo.ComBoIncrease(); // the player's hits
+        Assert.Equal(hits.ToString(), Text("textMeshNumberCombo"));
+        Assert.Equal(new[] { "5%", "10%", "15%", "20%" }[tier - 1], combo.textMeshIncreaseDmg.text);
+        Assert.Equal(hits > 10, Count("textMeshIncreaseDmg") == 1);
+        Input("wait 2.9");
+        Assert.Equal(tier, GameManager.numberDmgCombo);
+        Input("wait 0.2");
+        Assert.Equal(0, GameManager.numberDmgCombo);
+        Assert.Equal(0, Count("ComBo"));
+    }
+
+    [Fact]
+    public void CoinBouncesThenFliesToThePlayerItemBlinksAndVanishesEffectEndsAndIconTurns()
+    {
+        Load(Scenes.First);
+        Input("wait 1.5");
+        Assert.InRange(Find("LoadingIcon").transform.eulerAngles.z, -185, -175);
+        Load("LoadingGamePlay");
+        Input("spawn Drop/Coin 1 0.3", "spawn Drop/Item 0 0", "spawn Effect/Tk2dAnim 0 0", "wait 0.6");
+        Assert.Equal(0, Count("Tk2dAnim(Clone)"));
+        GameObject coin = Find("Coin(Clone)"), platform = Find("Platform(Clone)");
+        Rigidbody2D body = coin.GetComponent<Rigidbody2D>();
+        for (int i = 1; i <= 3; i++)
+        {
+            coin.SendMessage("OnCollisionEnter2D", new Collision2D(platform));
+            Assert.InRange(body.velocity.y, 4.7f * i, 5.6f * i);
+        }
+        Assert.Same(platform.transform, coin.transform.parent);
+        coin.SendMessage("OnCollisionEnter2D", new Collision2D(platform));
+        Assert.True(coin.GetComponent<BoxCollider2D>().isTrigger);
+        Input("wait 3");
+        Assert.InRange(Vector3.Distance(coin.transform.position, Find("Player").transform.position), 0, 1);
+        Input("wait 3.5");
+        tk2dSprite item = Find<tk2dSprite>("Item(Clone)");
+        Assert.Equal(0.6f, item.color.a);
+        Input("wait 0.3");
+        Assert.Equal(1f, item.color.a);
+        Input("wait 3");
+        Assert.Equal(0, Count("Item(Clone)"));
+        Assert.Empty(Engine.Errors);
+    }
+}
