@@ -137,7 +137,7 @@ public static class Scenes
     static void BuildArena()
     {
         Add<ArenaController>(new GameObject("Arena"));
-        GameObject local = Fighter("PlayerArena0", 0, true, -3);
+        GameObject local = Fighter("PlayerArena0", 0, true, 0);
         BuildBattle(local);
         Fighter("PlayerArena1", 1, false, 3);
     }
