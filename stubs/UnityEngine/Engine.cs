@@ -74,8 +74,7 @@ namespace UnityEngine
             unscaledTime += FrameTime;
             scaledTime += sdt;
             Time.deltaTime = sdt;
-            List<MonoBehaviour> live = Behaviours();
-            foreach (MonoBehaviour b in live)
+            foreach (MonoBehaviour b in Behaviours())
                 if (!b.awoken && Live(b)) AwakeNow(b);
             foreach (MonoBehaviour b in Behaviours())
                 if (b.awoken && !b.started && b.enabled && Live(b)) { b.started = true; Message(b, "Start"); }
@@ -264,10 +263,10 @@ namespace UnityEngine
                 IEnumerator top = r.stack.Peek();
                 bool more;
                 try { more = top.MoveNext(); }
-                catch (Exception e) { LogError(e); more = false; r.stack.Clear(); r.stack.Push(top); }
+                catch (Exception e) { LogError(e); r.stack.Clear(); more = false; }
                 if (!more)
                 {
-                    r.stack.Pop();
+                    if (r.stack.Count > 0) r.stack.Pop();
                     if (r.stack.Count > 0) continue;
                     r.done = true;
                     coroutines.Remove(r);
