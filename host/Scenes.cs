@@ -36,14 +36,16 @@ public static class Scenes
         Engine.RegisterPrefab("UIGamePlay/systemPauseArena", () => Make<Spine.SystemPause>("systemPauseArena", ("_UIGamePlay", 0)));
         Engine.RegisterPrefab("SelectMap/Stage", () => Make<StageController>("Stage"));
         Engine.RegisterPrefab("SelectMap/WindowStage", () => Make<WindowStageController>("WindowStage"));
-        Engine.RegisterPrefab("Shop/Bullet", () => new GameObject("Bullet").AddComponent<Rigidbody2D>().gameObject);
+        Engine.RegisterPrefab("Shop/Bullet", () => { GameObject bullet = new GameObject("Bullet"); bullet.AddComponent<Rigidbody2D>().gravityScale = 0; return bullet; });
         // Prefabs of the first commit's components that no script loads by path: the game code that casts
         // skills and drops items is not part of it, so the host's spawn command places them.
-        Engine.RegisterPrefab("Skill/CompleteAnim", () =>
+        Engine.RegisterPrefab("Skill/CompleteAnim", () => Skill("CompleteAnim", 9, "attack"));
+        Engine.RegisterPrefab("Skill/CompleteAnim5", () =>
         {
-            CompleteAnim skill = Add<CompleteAnim>(new GameObject("CompleteAnim"), s => { s.type = 9; s.damage = 100000; }, ("_parent", 0));
-            Animate(skill.skeleton, "animation", false, 1f, "attack");
-            return skill.gameObject;
+            GameObject skill = Skill("CompleteAnim5", 5);
+            skill.AddComponent<BoxCollider2D>().isTrigger = true;
+            skill.AddComponent<Rigidbody2D>().gravityScale = 0;
+            return skill;
         });
         Engine.RegisterPrefab("Skill/Shield", () =>
         {
@@ -55,7 +57,8 @@ public static class Scenes
         {
             CoinDrop coin = Add<CoinDrop>(new GameObject("Coin"), c => c.numberCoin = 10);
             coin.gameObject.AddComponent<Rigidbody2D>();
-            coin.gameObject.AddComponent<BoxCollider2D>();
+            // Small enough that CoinDrop's downward BoxCast finds the platform it lands on.
+            coin.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.3f);
             coin.Eff.SetActive(false);
             return coin.gameObject;
         });
@@ -125,6 +128,8 @@ public static class Scenes
         screen.AddComponent<SpawnPool>();
         UIGamePlayController ui = Add<UIGamePlayController>(screen, u => u.Player = player, ("AudioClipClip", 3), ("mat", 4));
         ui.clipExp.ClipRect = new Rect(0, -1, 1, 1);
+        // The platform's top is the ground line that the player and the enemies stand on.
+        ui.pointInstancePlatform.position = new Vector3(0, -2.3f, 0);
         ui.BtnSpecial.AddComponent<BoxCollider>();
         ui.txtTimeClipHealth.gameObject.SetActive(false);
         Add<ComboNoti>(ui._arenaCombo);
@@ -150,6 +155,13 @@ public static class Scenes
         go.AddComponent<BoxCollider2D>();
         Add<PlayerArena>(go, p => { p.team = team; p.hp = GameManager.totalHP; });
         return go;
+    }
+
+    static GameObject Skill(string name, int type, params string[] events)
+    {
+        CompleteAnim skill = Add<CompleteAnim>(new GameObject(name), s => { s.type = type; s.damage = 100000; }, ("_parent", 0));
+        Animate(skill.skeleton, "animation", false, 1f, events);
+        return skill.gameObject;
     }
 
     static GameObject Enemy(int id)

@@ -25,10 +25,10 @@ public class EffectTests : GameTest
         Assert.Equal(enemies.Skip(1), GameManager.AllEnemy);
         Input("wait 0.5");
         Assert.Equal(enemies.Skip(2), GameManager.AllEnemy);
-        Input("wait 0.5", "spawn Skill/CompleteAnim 12 -2");
-        Find<CompleteAnim>("CompleteAnim(Clone)").type = 5;
-        Input("wait 0.1");
-        Find("CompleteAnim(Clone)").SendMessage("OnTriggerEnter2D", enemies[2].GetComponent<Collider2D>());
+        // A type 5 skill hits the enemy its box meets, and none far from it.
+        Input("wait 0.5", "spawn Skill/CompleteAnim5 12 -2", "wait 0.1");
+        Assert.Equal(enemies.Skip(2), GameManager.AllEnemy);
+        Input("spawn Skill/CompleteAnim5 4.5 -2", "wait 0.1");
         Assert.Empty(GameManager.AllEnemy);
         Assert.Equal(3, GameManager.countEnemy);
         SkeletonAnimation shield = Find<SkeletonAnimation>("skeletonShield");
@@ -68,21 +68,23 @@ public class EffectTests : GameTest
         Input("wait 1.5");
         Assert.InRange(Find("LoadingIcon").transform.eulerAngles.z, -185, -175);
         Load("LoadingGamePlay");
+        float spawned = Time.time;
         Input("spawn Drop/Coin 1 0.3", "spawn Drop/Item 0 0", "spawn Effect/Tk2dAnim 0 0", "wait 0.6");
         Assert.Equal(0, Count("Tk2dAnim(Clone)"));
-        GameObject coin = Find("Coin(Clone)"), platform = Find("Platform(Clone)");
+        GameObject coin = Find("Coin(Clone)");
         Rigidbody2D body = coin.GetComponent<Rigidbody2D>();
-        for (int i = 1; i <= 3; i++)
+        // Three bounces off the platform below, then the next landing sends it to the player, all before the 4.5 s fallback.
+        int bounces = 0;
+        for (float falling = 0; !coin.GetComponent<BoxCollider2D>().isTrigger; falling = body.velocity.y)
         {
-            coin.SendMessage("OnCollisionEnter2D", new Collision2D(platform));
-            Assert.InRange(body.velocity.y, 4.7f * i, 5.6f * i);
+            Engine.Frame();
+            bounces += falling < 0 && body.velocity.y > 0 ? 1 : 0;
         }
-        Assert.Same(platform.transform, coin.transform.parent);
-        coin.SendMessage("OnCollisionEnter2D", new Collision2D(platform));
-        Assert.True(coin.GetComponent<BoxCollider2D>().isTrigger);
+        Assert.Equal((3, "Platform(Clone)"), (bounces, coin.transform.parent.name));
+        Assert.InRange(Time.time - spawned, 3, 4.5f);
         Input("wait 3");
         Assert.InRange(Vector3.Distance(coin.transform.position, Find("Player").transform.position), 0, 1);
-        Input("wait 3.5");
+        Engine.Run(spawned + 7.1f - Time.time);
         tk2dSprite item = Find<tk2dSprite>("Item(Clone)");
         Assert.Equal(0.6f, item.color.a);
         Input("wait 0.3");

@@ -109,7 +109,7 @@ public class ShopTests : GameTest
         shop.SetActive(true);
         Input("wait 3.1");
         Assert.Equal(bullets, Count("Bullet(Clone)"));
-        Assert.Equal(type == 12 ? 0 : bullets, Engine.Objects.Count(o => o.name == "Bullet(Clone)" && o.GetComponent<Rigidbody2D>().velocity.x > 0));
+        Assert.Equal(type == 12 ? 0 : bullets, Engine.Objects.Count(o => o.name == "Bullet(Clone)" && o.transform.position.x > 0));
         Assert.Equal("idle", shop.GetComponent<SkeletonAnimation>().AnimationName);
         Transform pet = Find("PetShop").transform;
         Assert.InRange(pet.position.x, 3.9f, 4f);

@@ -94,6 +94,7 @@ namespace UnityEngine
             }
             try { Ticked?.Invoke(sdt, FrameTime); }
             catch (Exception e) { LogError(e); }
+            Physics2D.Step(sdt);
             foreach (Pending p in destroys.Where(d => d.due <= scaledTime + 1e-4f).ToList())
             {
                 destroys.Remove(p);
@@ -293,6 +294,16 @@ namespace UnityEngine
         {
             MethodInfo m = FindMethod(b.GetType(), name, 0);
             if (m != null) Call(b, m, null);
+        }
+
+        // A message to every behaviour of the object that has the method, as the physics messages go.
+        internal static void Message(GameObject go, string name, object arg)
+        {
+            foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToList())
+            {
+                MethodInfo m = FindMethod(b.GetType(), name, 1);
+                if (m != null) Call(b, m, new[] { arg });
+            }
         }
 
         internal static void Call(object target, MethodInfo m, object[] args)
