@@ -1,12 +1,30 @@
 using System;
 using UnityEngine;
 
-// An enemy's stats and death: it leaves AllEnemy, pays its coin and, as a boss stage's last enemy, wins.
+// An enemy's stats, its hits on the player within reach and its death: it pays its coin, as a boss stage's
+// last enemy wins, and leaves AllEnemy when its object is destroyed.
 public class EnemyController : MonoBehaviour
 {
     public int hp, damage, coin;
     public event EventHandler EnemyKilled;
     bool dead;
+    float nextHit;
+
+    void Update()
+    {
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
+        if (dead || player == null || Mathf.Abs(player.transform.position.x - transform.position.x) > 1.5f || Time.time < nextHit)
+        {
+            return;
+        }
+        nextHit = Time.time + 1f;
+        player.GetComponent<PlayerController>().Hit_Enemy(damage);
+    }
+
+    void OnDestroy()
+    {
+        GameManager.AllEnemy.Remove(gameObject);
+    }
 
     public void SetDataEndless(float hpFactor, int dmgFactor, int coin)
     {
@@ -27,7 +45,6 @@ public class EnemyController : MonoBehaviour
             return;
         }
         dead = true;
-        GameManager.AllEnemy.Remove(gameObject);
         if (EnemyKilled != null)
         {
             EnemyKilled(this, EventArgs.Empty);
@@ -36,7 +53,7 @@ public class EnemyController : MonoBehaviour
         GameManager.totalCoin += coin;
         AudioController.Instance.SoundEnemyDie();
         Destroy(gameObject);
-        if (GameManager.stage >= 100 && GameManager.stage < 110 && GameManager.AllEnemy.Count == 0)
+        if (GameManager.stage >= 100 && GameManager.stage < 110 && GameManager.AllEnemy.TrueForAll(e => e.GetComponent<EnemyController>().dead))
         {
             FindObjectOfType<UIGamePlayController>().Win();
         }

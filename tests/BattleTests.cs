@@ -94,6 +94,7 @@ public class BattleTests : GameTest
     [Fact]
     public void EndlessKillTiersBringEachBossOnceAndRaiseTheScaling()
     {
+        GameManager.totalHP = 100000; // a saved health that outlasts the enemies' hits
         Battle(110);
         Engine.Run(3);
         Assert.Equal("Black Hole", Text("textMeshStage"));
@@ -114,20 +115,31 @@ public class BattleTests : GameTest
         Assert.Empty(Engine.Errors);
     }
 
+    // As the missing joystick code would: the player walks up to an enemy, whose hits take a small
+    // restored totalHP to 0; the loss screen shows 2 s (scaled by 0.5) later.
+    static void StandAmongEnemies()
+    {
+        Engine.Run(3);
+        Find("Player").transform.position = new Vector3(GameManager.AllEnemy[0].transform.position.x, -2.05f, 0);
+        Engine.Run(6);
+    }
+
     [Theory]
     [InlineData(5, "Stage 6 Failed")]
     [InlineData(104, "Boss 5 Failed")]
     [InlineData(115, "Black Hole Failed")]
-    public void LossShowsTheStageThenReplaysItOrGoesHome(int stage, string text)
+    public void EnemyHitsLoseTheBattleWhichShowsTheStageNoWinThenReplaysOrGoesHome(int stage, string text)
     {
+        GameManager.totalHP = 10;
         UIGamePlayController ui = Battle(stage);
-        ui.Lose();
-        Engine.Run(4.5f);
+        StandAmongEnemies();
         Assert.Equal(text, On(Lose, "textMeshStage"));
+        HitAll();
+        Engine.Run(5);
+        Assert.Null(Find(Win));
         Input("tap SystemLose(Clone) OnclickReplay", "wait 0.1");
         Assert.True(ui == null);
-        Object.FindObjectOfType<UIGamePlayController>().Lose();
-        Engine.Run(4.5f);
+        StandAmongEnemies();
         Assert.Equal(text, On(Lose, "textMeshStage"));
         Input("tap SystemLose(Clone) OnclickHome", "wait 0.1");
         Assert.Equal(("LoadingShop", 1f), (Engine.Scene, Time.timeScale));
@@ -195,19 +207,15 @@ public class BattleTests : GameTest
         Assert.Equal(1, GameManager.bonusStage[stage]);
     }
 
-    [Theory]
-    [InlineData(true)]
-    [InlineData(false)]
-    public void WinAndLossExcludeEachOther(bool loseFirst)
+    [Fact]
+    public void ALossAfterTheWinIsIgnored()
     {
         UIGamePlayController ui = Battle(100);
         Engine.Run(2.5f);
-        if (loseFirst)
-            ui.Lose();
         HitAll();
         ui.Lose();
         Engine.Run(5);
-        Assert.Equal((!loseFirst, loseFirst), (Find(Win) != null, Find(Lose) != null));
+        Assert.Equal((true, false), (Find(Win) != null, Find(Lose) != null));
     }
 
     [Fact]

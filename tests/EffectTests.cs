@@ -16,21 +16,22 @@ public class EffectTests : GameTest
     {
         GameManager.levelWeapon[6] = 12;
         Battle();
-        Input("spawn Skill/Shield 0 -2", "tap UIGamePlay StartInstanceStage1", "wait 0.3");
-        // The first wave's three enemies, where their walking would have taken them.
+        Input("spawn Skill/Shield 0 -2", "tap UIGamePlay StartInstanceStage1", "wait 2.8");
+        // The first two waves, where their walking would have taken them: two side by side within reach
+        // of the type 9 skill at 0, one on its facing side, one behind it, two far away.
         GameObject[] enemies = GameManager.AllEnemy.ToArray();
-        for (int i = 0; i < 3; i++)
-            enemies[i].transform.position = new Vector3(new[] { 1, -4, 4 }[i], -2.05f, 0);
+        for (int i = 0; i < 6; i++)
+            enemies[i].transform.position = new Vector3(new[] { 1, -1.5f, -4, 4, 15, 16 }[i], -2.05f, 0);
         Input("spawn Skill/CompleteAnim 0 -2", "wait 0.1");
-        Assert.Equal(enemies.Skip(1), GameManager.AllEnemy);
+        Assert.Equal(enemies.Skip(2), GameManager.AllEnemy);
         Input("wait 0.5");
-        Assert.Equal(enemies.Skip(2), GameManager.AllEnemy);
+        Assert.Equal(enemies.Skip(3), GameManager.AllEnemy);
         // A type 5 skill hits the enemy its box meets, and none far from it.
-        Input("wait 0.5", "spawn Skill/CompleteAnim5 12 -2", "wait 0.1");
-        Assert.Equal(enemies.Skip(2), GameManager.AllEnemy);
+        Input("wait 0.5", "spawn Skill/CompleteAnim5 9.5 -2", "wait 0.1");
+        Assert.Equal(enemies.Skip(3), GameManager.AllEnemy);
         Input("spawn Skill/CompleteAnim5 4.5 -2", "wait 0.1");
-        Assert.Empty(GameManager.AllEnemy);
-        Assert.Equal(3, GameManager.countEnemy);
+        Assert.Equal(enemies.Skip(4), GameManager.AllEnemy);
+        Assert.Equal(4, GameManager.countEnemy);
         SkeletonAnimation shield = Find<SkeletonAnimation>("skeletonShield");
         Assert.Equal(new[] { "k3", "idle" }, new[] { shield.initialSkinName, shield.AnimationName });
         Input("wait 14");
