@@ -12,7 +12,7 @@ public static class Program
         Scenes.Register();
         SceneManager.LoadScene(Scenes.First);
         Engine.Frame();
-        Console.WriteLine("Scene " + Engine.Scene + ". Input: tap OBJECT METHOD [INT] | wait SECONDS | show | spawn PREFAB X Y");
+        Console.WriteLine("Scene " + Engine.Scene + ". Input: tap OBJECT METHOD [INT] | wait SECONDS | show | spawn PREFAB X Y [CASTER]");
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -47,13 +47,26 @@ public static class Program
             foreach (GameObject go in Engine.Objects.Where(o => o.transform.parent == null && o.activeSelf).ToList())
                 Show(go.transform, "");
         }
-        else if (w[0] == "spawn" && w.Length == 4)
+        else if (w[0] == "spawn" && (w.Length == 4 || w.Length == 5))
         {
             UnityEngine.Object prefab = Resources.Load(w[1]);
+            GameObject caster = w.Length == 5 ? GameObject.Find(w[4]) : null;
             if (prefab == null)
                 Console.WriteLine("No prefab " + w[1]);
+            else if (w.Length == 5 && caster == null)
+                Console.WriteLine("No active object " + w[4]);
             else
-                UnityEngine.Object.Instantiate(prefab, new Vector3(float.Parse(w[2], CultureInfo.InvariantCulture), float.Parse(w[3], CultureInfo.InvariantCulture), 0), Quaternion.identity);
+            {
+                float x = float.Parse(w[2], CultureInfo.InvariantCulture);
+                GameObject copy = (GameObject)UnityEngine.Object.Instantiate(prefab, new Vector3(x, float.Parse(w[3], CultureInfo.InvariantCulture), 0), Quaternion.identity);
+                // The skill's caster, facing from it toward X.
+                CompleteAnim skill = copy.GetComponent<CompleteAnim>();
+                if (caster != null && skill != null)
+                {
+                    skill._parent = caster;
+                    skill.isR = x > caster.transform.position.x;
+                }
+            }
         }
         else
         {

@@ -144,7 +144,10 @@ public static class Scenes
         Add<ArenaController>(new GameObject("Arena"));
         GameObject local = Fighter("PlayerArena0", 0, true, 0);
         BuildBattle(local);
-        Fighter("PlayerArena1", 1, false, 3);
+        // The network's other players: five opponents, apart from one another.
+        float[] at = { 3, 4.5f, 9, 10.5f, 12 };
+        for (int i = 0; i < at.Length; i++)
+            Fighter("PlayerArena" + (i + 1), 1, false, at[i]);
     }
 
     static GameObject Fighter(string name, int team, bool mine, float x)

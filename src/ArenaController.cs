@@ -21,6 +21,11 @@ public class ArenaController : MonoBehaviour
         gemBonus = modePlay == 1 ? 60 : 0;
     }
 
+    void Start()
+    {
+        FindObjectOfType<UIGamePlayController>().SetMoney(0, 0);
+    }
+
     void OnDestroy()
     {
         GameManager.isArena = false;
@@ -29,6 +34,8 @@ public class ArenaController : MonoBehaviour
     public static void PlayerDied(PlayerArena dead)
     {
         UIGamePlayController ui = FindObjectOfType<UIGamePlayController>();
+        // A team's kills are the other team's dead players.
+        ui.SetMoney(Dead(1), Dead(0));
         if (dead.photonView.isMine)
         {
             streak = 0;
@@ -44,8 +51,6 @@ public class ArenaController : MonoBehaviour
         streak++;
         ui.countKillArena++;
         ui.SetCombo(streak);
-        // A team's kills are the other team's dead players.
-        ui.SetMoney(Dead(1), Dead(0));
         if (!listPlayerArena.Any(p => p.team != local.team && p.hp > 0))
         {
             ui.Win();

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -13,22 +14,23 @@ public class ArenaTests : GameTest
         Input("wait 3", "tap LoginSocial LoginWithGG", "wait 3");
         GameManager.userName = "Ann"; // what the name entry panel would set
         Input("tap Menu OnclickPlay", "wait 0.1", "tap PVPModeDialog ChoiceModeCoin", "wait 0.1");
-        Assert.Equal(5000, GameManager.totalCoin);
-        // Two more fighters join at x 3: a second opponent and a teammate of the local player (at x 0).
-        foreach (int team in new[] { 1, 0 })
-            UnityEngine.Object.Instantiate(Find("PlayerArena1")).GetComponent<PlayerArena>().team = team;
-        // A skill hitting all of them: the local player's facing right from x 0, or the opponent's facing left from x 4.
-        Input("spawn Skill/CompleteAnim " + (win ? 0 : 4) + " -2", "wait 0.1");
-        CompleteAnim skill = Find<CompleteAnim>("CompleteAnim(Clone)");
-        skill._parent = Find(win ? "PlayerArena0" : "PlayerArena1");
-        skill.isR = win;
+        Assert.Equal((5000, "0", "0"), (GameManager.totalCoin, Text("textMeshWave"), Text("textMeshMaxWave")));
+        // The local fighter at 0 casts to the right on the two nearest opponents, then on the three far
+        // ones; or the nearest opponent, at 3, casts to the left on the local fighter.
+        if (win)
+        {
+            Input("spawn Skill/CompleteAnim 2 -2 PlayerArena0", "wait 1");
+            Assert.Equal(("2", "Double Kill"), (Text("textMeshWave"), Find<ComboNoti>("_arenaCombo").text.text));
+            Input("spawn Skill/CompleteAnim 8 -2 PlayerArena0");
+        }
+        else
+            Input("spawn Skill/CompleteAnim 1 -2 PlayerArena1");
         Input("wait 5");
-        Assert.Equal(1, Count("PlayerArena1(Clone)"));
         Transform screen = Find(win ? "SystemWin(Clone)" : "SystemLose(Clone)").transform;
         Assert.Equal("PVP Battle Complete", screen.Find("textMeshStage").GetComponent<tk2dTextMesh>().text);
-        Assert.Equal(win ? 25000 : 5000, GameManager.totalCoin);
-        Assert.Equal(win ? "2" : "", Text("textMeshWave"));
-        Assert.Equal(win ? "Double Kill" : null, Find("_arenaCombo")?.GetComponent<ComboNoti>().text.text);
+        Assert.Equal((win ? 25000 : 5000, win ? "5" : "0", win ? "0" : "1"), (GameManager.totalCoin, Text("textMeshWave"), Text("textMeshMaxWave")));
+        Assert.Equal(win ? "Penta Kill" : null, Find("_arenaCombo")?.GetComponent<ComboNoti>().text.text);
+        Assert.Equal(win ? 0 : 5, Enumerable.Range(1, 5).Count(i => Find("PlayerArena" + i) != null));
         Assert.Empty(Engine.Errors);
     }
 

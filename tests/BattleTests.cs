@@ -171,6 +171,7 @@ public class BattleTests : GameTest
     {
         Battle(0);
         PlayerController player = Find<PlayerController>("Player");
+        player.transform.position = new Vector3(-13, -2.05f, 0); // out of the enemies' reach, as the joystick would take it
         player.hp = 10;
         Input("tap UIGamePlay OnClickHealth", "wait 10");
         Assert.Equal((GameManager.totalHP, "20"), (player.hp, Text("txtTimeClipHealth")));
