@@ -12,7 +12,7 @@ public static class Program
         Scenes.Register();
         SceneManager.LoadScene(Scenes.First);
         Engine.Frame();
-        Console.WriteLine("Scene " + Engine.Scene + ". Input: tap OBJECT METHOD [INT] | wait SECONDS | show | spawn PREFAB X Y [CASTER]");
+        Console.WriteLine("Scene " + Engine.Scene + ". Input: tap OBJECT METHOD [INT] | rate | wait SECONDS | show | spawn PREFAB X Y [CASTER]");
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -32,10 +32,19 @@ public static class Program
             // OBJECT#N taps the N-th active object of that name (0-based), e.g. Stage(Clone)#3.
             string[] at = w[1].Split('#');
             GameObject go = Engine.Objects.Where(o => o.name == at[0] && o.activeInHierarchy).Skip(at.Length > 1 ? int.Parse(at[1]) : 0).FirstOrDefault();
+            // As a touch, a tap reaches no object whose collider is off.
+            Collider collider = go?.GetComponent<Collider>();
+            Collider2D collider2D = go?.GetComponent<Collider2D>();
             if (go == null)
                 Console.WriteLine("No active object " + w[1]);
+            else if (collider != null && !collider.enabled || collider2D != null && !collider2D.enabled)
+                Console.WriteLine(w[1] + " can't be tapped: its collider is off");
             else
                 go.SendMessage(w[2], w.Length > 3 ? (object)int.Parse(w[3]) : null);
+        }
+        else if (w[0] == "rate")
+        {
+            UniRate.Instance.UserChoosesRate();
         }
         else if (w[0] == "wait" && w.Length == 2)
         {
@@ -84,6 +93,8 @@ public static class Program
         tk2dSprite sprite = t.GetComponent<tk2dSprite>();
         if (sprite != null && sprite.spriteName != null) info += " sprite=" + sprite.spriteName;
         if (sprite is tk2dClippedSprite clip) info += " clip=" + clip.ClipRect;
+        AudioSource audio = t.GetComponent<AudioSource>();
+        if (audio != null) info += (audio.isPlaying ? " playing" : " stopped") + (audio.mute ? " muted" : "");
         if (t.parent == null) info += " at " + (Vector2)t.position;
         Console.WriteLine(indent + t.name + info);
         foreach (Transform child in t)

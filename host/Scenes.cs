@@ -73,7 +73,7 @@ public static class Scenes
 
     static void BuildFirst()
     {
-        LoadingFirst loading = Add<LoadingFirst>(new GameObject("LoadingFirst"));
+        LoadingFirst loading = Add<LoadingFirst>(new GameObject("LoadingFirst"), l => l.Player = new GameObject("Player").transform);
         loading.Player.position = new Vector3(-4.1f, -1.5f, 0);
         Add<EndlessRotate>(new GameObject("LoadingIcon"));
         Add<AdsVideoController>(new GameObject("AdsVideoController"));

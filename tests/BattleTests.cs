@@ -229,7 +229,7 @@ public class BattleTests : GameTest
             Engine.Run(4.5f);
             Assert.Equal(end < 6 ? 1 : 2, Output.ToString().Split("Rate prompt").Length);
             if (end == 6)
-                UniRate.Instance.UserChoosesRate();
+                Input("rate");
         }
         Assert.Equal(1, GameManager.rate);
     }

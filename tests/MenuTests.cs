@@ -114,13 +114,15 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void MapShowsProgressAndATapOpensThatPlanetsStageWindow()
+    public void MapShowsProgressAndATapOpensAnOpenPlanetsStageWindowOnly()
     {
         GameManager.key_stage = 25;
         Load(Scenes.First);
         Load("LoadingShop");
         Assert.Equal(new[] { "10/10", "10/10", "5/10", "" }, Enumerable.Range(0, 4).Select(i => Find<Spine.MapController>("Map" + i).textMeshStage.text));
         Assert.Equal(2, Count("stBoss"));
+        Input("tap Map3 OnclickMap", "wait 1");
+        Assert.Equal(0, Count("WindowStage(Clone)"));
         Input("tap Map2 OnclickMap", "wait 1");
         WindowStageController window = Find<WindowStageController>("WindowStage(Clone)");
         Assert.Equal((2, "URANUS"), (window.idWindow, window.textMeshtitle.text));
