@@ -296,14 +296,19 @@ namespace UnityEngine
             if (m != null) Call(b, m, null);
         }
 
-        // A message to every behaviour of the object that has the method, as the physics messages go.
-        internal static void Message(GameObject go, string name, object arg)
+        // A message to every behaviour of the object that has the method (with no argument, one that takes
+        // none or one); false when none has it.
+        internal static bool Message(GameObject go, string name, object arg)
         {
+            bool found = false;
             foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToList())
             {
-                MethodInfo m = FindMethod(b.GetType(), name, 1);
-                if (m != null) Call(b, m, new[] { arg });
+                MethodInfo m = FindMethod(b.GetType(), name, arg == null ? -1 : 1);
+                if (m == null) continue;
+                found = true;
+                Call(b, m, m.GetParameters().Length == 0 ? null : new[] { arg });
             }
+            return found;
         }
 
         internal static void Call(object target, MethodInfo m, object[] args)

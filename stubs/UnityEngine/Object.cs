@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -89,15 +88,7 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value = null)
         {
-            bool found = false;
-            foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToList())
-            {
-                MethodInfo m = Engine.FindMethod(b.GetType(), methodName, value == null ? -1 : 1);
-                if (m == null) continue;
-                found = true;
-                Engine.Call(b, m, m.GetParameters().Length == 0 ? null : new[] { value });
-            }
-            if (!found) Debug.Log("SendMessage " + methodName + " has no receiver on " + name + "!");
+            if (!Engine.Message(this, methodName, value)) Debug.Log("SendMessage " + methodName + " has no receiver on " + name + "!");
         }
 
         public static GameObject FindGameObjectWithTag(string tag) => Engine.objects.FirstOrDefault(o => o.tag == tag && !o.destroyed && o.activeInHierarchy);
