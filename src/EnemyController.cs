@@ -9,10 +9,15 @@ public class EnemyController : MonoBehaviour
     public event EventHandler EnemyKilled;
     bool dead;
     float nextHit;
+    GameObject player;
+
+    void Start()
+    {
+        player = GameObject.FindGameObjectWithTag("Player");
+    }
 
     void Update()
     {
-        GameObject player = GameObject.FindGameObjectWithTag("Player");
         if (dead || player == null || Mathf.Abs(player.transform.position.x - transform.position.x) > 1.5f || Time.time < nextHit)
         {
             return;
