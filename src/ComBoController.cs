@@ -24,7 +24,10 @@ public class ComBoController : MonoBehaviour
 		{
 			textMeshIncreaseDmg.gameObject.SetActive(value: true);
 		}
-		SettextIncrease();
+		if (numberCombo >= 10)
+		{
+			SettextIncrease();
+		}
 		textMeshNumberCombo.text = numberCombo.ToString();
 		textMeshNumberCombo.Commit();
 		CancelInvoke("End");

@@ -97,6 +97,24 @@ public class LoginSocial : MonoBehaviour
 		}
 	}
 
+	// A failed download ends the whole restore, so no mix of server and local progress stays logged in.
+	private void LoadFailed()
+	{
+		StopAllCoroutines();
+		_myFile = "Default";
+		GameManager.userID = string.Empty;
+		GameManager.isLogin = 0;
+		_loadingLogin.SetActive(value: false);
+		MNPopup popup = new MNPopup("Login Failed", "Please check your connection and try again!");
+		popup.AddAction("Ok", delegate
+		{
+		});
+		popup.AddDismissListener(delegate
+		{
+		});
+		popup.Show();
+	}
+
 	private IEnumerator GetDataSequence()
 	{
 		yield return StartCoroutine(GetFilesName(delegate(string[] a)
@@ -323,6 +341,7 @@ public class LoginSocial : MonoBehaviour
 		if (web.isError)
 		{
 			Debug.Log(web.error + tag);
+			LoadFailed();
 		}
 		else
 		{
@@ -341,6 +360,7 @@ public class LoginSocial : MonoBehaviour
 		if (web.isError)
 		{
 			Debug.Log(web.error + tag);
+			LoadFailed();
 		}
 		else
 		{
@@ -359,6 +379,7 @@ public class LoginSocial : MonoBehaviour
 		if (web.isError)
 		{
 			Debug.Log(web.error + tag);
+			LoadFailed();
 		}
 		else
 		{
@@ -375,6 +396,7 @@ public class LoginSocial : MonoBehaviour
 		if (web.isError)
 		{
 			Debug.Log(web.error + tag);
+			LoadFailed();
 		}
 		else
 		{

@@ -67,6 +67,11 @@ public class UIGamePlayController : MonoBehaviour
         CheckMusic();
     }
 
+    void OnDestroy()
+    {
+        UniRate.Instance.OnUserAttemptToRate -= OnUserAttemptToRate;
+    }
+
     void Start()
     {
         if(!GameManager.isArena)
@@ -630,7 +635,7 @@ public class UIGamePlayController : MonoBehaviour
         // countTurnEndless counts this batch up to randomEnemy, then resets for the next batch.
         countTurnEndless = countTurnEndless + 1;
         PosInstance = new Vector3(UnityEngine.Random.Range(-11, 18), -2.05f, 0);
-        GameObject spawned = pool.Spawn(Resources.Load("Enemy/" + listTam[UnityEngine.Random.Range(0, listTam.Count - 1)]) as GameObject, PosInstance, Quaternion.identity).gameObject;
+        GameObject spawned = pool.Spawn(Resources.Load("Enemy/" + listTam[UnityEngine.Random.Range(0, listTam.Count)]) as GameObject, PosInstance, Quaternion.identity).gameObject;
         spawned.gameObject.GetComponent<EnemyController>().EnemyKilled += OnDeath;
         GameManager.AllEnemy.Add(spawned);
         if (countTurnEndless < randomEnemy)
@@ -825,9 +830,9 @@ public class UIGamePlayController : MonoBehaviour
             {
                 InstanceBossEndless(30);
                 countBoss = 0;
-                // countBoss starts again from 0 here. countKill1, which selects the tier, keeps
-                // growing, so later batches stay in this last tier.
-                countKill = 0;
+                // countBoss and countKill1, which selects the tier, start again from 0 here, so the
+                // tiers and their bosses come round again.
+                countKill1 = 0;
                 if (levelEndless < 10)
                     levelEndless++;
             }

@@ -39,8 +39,9 @@ public class EffectTests : GameTest
         Assert.Empty(Engine.Errors);
     }
 
-    // 10, 50, 120 and 240 hits start the four tiers.
+    // 10, 50, 120 and 240 hits start the four tiers; fewer than 10 give none.
     [Theory]
+    [InlineData(9, 0)]
     [InlineData(10, 1)]
     [InlineData(49, 1)]
     [InlineData(50, 2)]
@@ -53,7 +54,7 @@ public class EffectTests : GameTest
         for (int i = 0; i < hits; i++)
             combo.ComBoIncrease(); // the player's hits
         Assert.Equal(hits.ToString(), Text("textMeshNumberCombo"));
-        Assert.Equal(new[] { "5%", "10%", "15%", "20%" }[tier - 1], combo.textMeshIncreaseDmg.text);
+        Assert.Equal(new[] { "", "5%", "10%", "15%", "20%" }[tier], combo.textMeshIncreaseDmg.text);
         Assert.Equal(hits > 10, Count("textMeshIncreaseDmg") == 1);
         Input("wait 2.9");
         Assert.Equal(tier, GameManager.numberDmgCombo);

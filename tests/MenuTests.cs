@@ -12,10 +12,11 @@ public class MenuTests : GameTest
         + " saveDay saveYear isShowAds countEnemy userName levelWeapon levelGun levelSkin levelPet progressMission receive progressMissionDaily"
         + " levelTalentWp levelTalentGun levelTalentDef levelZodiac bonusStage").Split(' ').Select(n => typeof(GameManager).GetField(n)).ToArray();
 
-    void ServerFile(string text)
+    // A save of every tag (0 each, but the one missing), then the given lines.
+    void ServerFile(string text, string missing = null)
     {
         Directory.CreateDirectory(SaveDir);
-        File.WriteAllText(Path.Combine(SaveDir, "u1"), text);
+        File.WriteAllText(Path.Combine(SaveDir, "u1"), string.Join("\n", Saved.Where(f => f.Name != missing).Select(f => f.Name + "=0")) + "\n" + text);
         Environment.SetEnvironmentVariable("SIGNIN_USER_ID", "u1");
     }
 
@@ -73,15 +74,31 @@ public class MenuTests : GameTest
         Assert.Equal((0, 1, type, user, stage), (Count("LoginSocial"), GameManager.isLogin, GameManager._typeLogin, GameManager.userID, GameManager.key_stage));
     }
 
+    // A sign-in fails, or after it the save server can't be reached, or one download of the restore fails;
+    // the next save then leaves the user's server file alone.
     [Theory]
-    [InlineData("LoginWithFB", "Please login to sync other devices!")]
-    [InlineData("LoginWithGG", "Please check your connection and try again!")]
-    public void FailedSignInShowsThePopupAndKeepsTheDialog(string login, string message)
+    [InlineData("LoginWithFB", "Please login to sync other devices!", null)]
+    [InlineData("LoginWithGG", "Please check your connection and try again!", null)]
+    [InlineData("LoginWithFB", "Please check your connection and try again!", "unreachable")]
+    [InlineData("LoginWithGG", "Please check your connection and try again!", "levelZodiac")]
+    public void FailedSignInShowsThePopupAndKeepsTheDialog(string login, string message, string failure)
     {
+        if (failure == "unreachable")
+        {
+            File.WriteAllText(SaveDir, "");
+            Environment.SetEnvironmentVariable("SIGNIN_USER_ID", "u1");
+        }
+        else if (failure != null)
+            ServerFile("", failure);
+        string server = failure == "levelZodiac" ? File.ReadAllText(Path.Combine(SaveDir, "u1")) : null;
         Load("Menu");
-        Input("tap LoginSocial " + login, "wait 1");
+        Input("tap LoginSocial " + login, "wait 2");
         Assert.Contains("Popup: Login Failed - " + message, Output.ToString());
-        Assert.Equal((1, 0, ""), (Count("LoginSocial"), GameManager.isLogin, GameManager.userID));
+        Assert.Equal((1, 0, "", 0), (Count("LoginSocial"), GameManager.isLogin, GameManager.userID, Count("_loadingLogin")));
+        SaveGameController.SaveAllGame();
+        if (server != null)
+            Assert.Equal(server, File.ReadAllText(Path.Combine(SaveDir, "u1")));
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]

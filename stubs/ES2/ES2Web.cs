@@ -41,6 +41,10 @@ public class ES2Web
 
     public IEnumerator Download()
     {
+        if (Unreachable())
+        {
+            yield break;
+        }
         Dictionary<string, string> file = ReadTags(Path.Combine(ServerDir, fileName));
         if (file == null || (tag != null && !file.ContainsKey(tag)))
         {
@@ -53,6 +57,10 @@ public class ES2Web
 
     public IEnumerator DownloadFilenames()
     {
+        if (Unreachable())
+        {
+            yield break;
+        }
         filenames = Directory.Exists(ServerDir) ? Directory.GetFiles(ServerDir).Select(Path.GetFileName).ToArray() : new string[0];
         yield break;
     }
@@ -60,6 +68,10 @@ public class ES2Web
     // Arrays are stored comma-separated.
     public IEnumerator Upload(object value)
     {
+        if (Unreachable())
+        {
+            yield break;
+        }
         IEnumerable list = value as IEnumerable;
         WriteTag(ServerDir, fileName, tag, value is string || list == null ? Convert.ToString(value) : string.Join(",", list.Cast<object>()));
         yield break;
@@ -86,6 +98,14 @@ public class ES2Web
         {
             WriteTag(LocalDir, Path.GetFileName(name), t.Key, t.Value);
         }
+    }
+
+    // A SAVE_SERVER_DIR that names a file, not a folder, stands for a server that can't be reached.
+    private bool Unreachable()
+    {
+        isError = File.Exists(ServerDir);
+        error = isError ? "server unreachable" : null;
+        return isError;
     }
 
     // One "tag=value" a line; null when the file is missing.
