@@ -90,14 +90,14 @@ public class MenuTests : GameTest
         }
         else if (failure != null)
             ServerFile("", failure);
-        string server = failure == "levelZodiac" ? File.ReadAllText(Path.Combine(SaveDir, "u1")) : null;
+        string file = Path.Combine(SaveDir, "u1"), server = File.Exists(file) ? File.ReadAllText(file) : null;
         Load("Menu");
         Input("tap LoginSocial " + login, "wait 2");
         Assert.Contains("Popup: Login Failed - " + message, Output.ToString());
         Assert.Equal((1, 0, "", 0), (Count("LoginSocial"), GameManager.isLogin, GameManager.userID, Count("_loadingLogin")));
         SaveGameController.SaveAllGame();
         if (server != null)
-            Assert.Equal(server, File.ReadAllText(Path.Combine(SaveDir, "u1")));
+            Assert.Equal(server, File.ReadAllText(file));
         Assert.Empty(Engine.Errors);
     }
 

@@ -41,10 +41,6 @@ public class ES2Web
 
     public IEnumerator Download()
     {
-        if (Unreachable())
-        {
-            yield break;
-        }
         Dictionary<string, string> file = ReadTags(Path.Combine(ServerDir, fileName));
         if (file == null || (tag != null && !file.ContainsKey(tag)))
         {
