@@ -23,7 +23,7 @@ public class CoinDrop : MonoBehaviour
 	{
 		_Player = GameObject.FindGameObjectWithTag("Player");
 		Invoke("completeWay2", 4.5f);
-		numberscale = 0.7f + 0.001f * (float)numberCoin;
+		numberscale = 0.7f + 0.001f * numberCoin;
 		if (type == 0)
 		{
 			base.transform.localScale = new Vector3(numberscale, numberscale, numberscale);
@@ -54,7 +54,7 @@ public class CoinDrop : MonoBehaviour
 			if (target.gameObject.CompareTag("Platform"))
 			{
 				base.transform.parent = target.transform;
-				if ((bool)Physics2D.BoxCast(base.transform.position, new Vector2(0.3f, 0.1f), 0f, Vector2.down, 0.3f, 1 << LayerMask.NameToLayer("Platform")).collider)
+				if (Physics2D.BoxCast(base.transform.position, new Vector2(0.3f, 0.1f), 0f, Vector2.down, 0.3f, 1 << LayerMask.NameToLayer("Platform")).collider)
 				{
 					if (random == 0)
 					{

@@ -88,7 +88,7 @@ public class CompleteAnim : Photon.MonoBehaviour, IPunObservable
 		}
 		for (int j = 0; j < GameManager.AllEnemy.Count; j++)
 		{
-			if ((bool)GameManager.AllEnemy[j])
+			if (GameManager.AllEnemy[j])
 			{
 				distance = Mathf.Abs(base.transform.position.x - GameManager.AllEnemy[j].transform.position.x);
 				if (distance < distanceCanAttack && GameManager.AllEnemy[j].transform.position.x < base.transform.position.x && !isR)

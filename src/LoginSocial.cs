@@ -75,8 +75,7 @@ public class LoginSocial : MonoBehaviour
 	{
 		if (FB.IsLoggedIn)
 		{
-			AccessToken currentAccessToken = AccessToken.CurrentAccessToken;
-			_myFile = currentAccessToken.UserId;
+			_myFile = AccessToken.CurrentAccessToken.UserId;
 			GameManager.userID = _myFile;
 			GameManager.isLogin = 1;
 			GameManager._typeLogin = 0;
@@ -304,29 +303,25 @@ public class LoginSocial : MonoBehaviour
 		}
 		if (GameManager.levelWeapon.Length == 7)
 		{
-			List<int> list2 = new List<int>();
-			list2 = GameManager.levelWeapon.ToList();
+			List<int> list2 = GameManager.levelWeapon.ToList();
 			list2.Add(0);
 			GameManager.levelWeapon = list2.ToArray();
 		}
 		if (GameManager.levelGun.Length == 6)
 		{
-			List<int> list3 = new List<int>();
-			list3 = GameManager.levelGun.ToList();
+			List<int> list3 = GameManager.levelGun.ToList();
 			list3.Add(0);
 			GameManager.levelGun = list3.ToArray();
 		}
 		if (GameManager.levelSkin.Length == 9)
 		{
-			List<int> list4 = new List<int>();
-			list4 = GameManager.levelSkin.ToList();
+			List<int> list4 = GameManager.levelSkin.ToList();
 			list4.Add(0);
 			GameManager.levelSkin = list4.ToArray();
 		}
 		if (GameManager.levelPet.Length == 3)
 		{
-			List<int> list5 = new List<int>();
-			list5 = GameManager.levelPet.ToList();
+			List<int> list5 = GameManager.levelPet.ToList();
 			list5.Add(0);
 			GameManager.levelPet = list5.ToArray();
 		}

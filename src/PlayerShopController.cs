@@ -108,18 +108,18 @@ public class PlayerShopController : MonoBehaviour
 
     private void ShowBulletPistol(Vector3 pos)
     {
-        var go = Instantiate(bullet1, this.transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.identity);
+        var go = Instantiate(bullet1, this.transform.position + pos, Quaternion.identity);
         go.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 550f);
         go.transform.localScale = new Vector3(-1, 1, 1);
     }
     private void ShowBulletRM(Vector3 pos)
     {
-        var go = Instantiate(bullet1, this.transform.position + new Vector3(pos.x, pos.y, pos.z), Quaternion.identity);
+        var go = Instantiate(bullet1, this.transform.position + pos, Quaternion.identity);
         go.GetComponent<Rigidbody2D>().AddForce(Vector2.right * 550f);
     }
     private void ShowbulletLaze()
     {
-        var go = Instantiate(bullet1, this.transform.position + new Vector3(1f, .95f, 0), Quaternion.identity);
+        Instantiate(bullet1, this.transform.position + new Vector3(1f, .95f, 0), Quaternion.identity);
     }
     /// <summary>
     /// Five pellets spread about plus or minus 3 and 6 degrees; the wider pellets get less force,

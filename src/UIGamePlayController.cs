@@ -345,7 +345,7 @@ public class UIGamePlayController : MonoBehaviour
         {
             // Uses levelPlayer - 1 as the index, so levelPlayer must be at least 1. At 0 exp the
             // bar sits at y = -1, which is empty.
-            clipExp.ClipRect = new Rect(0f, clipExp.ClipRect.y + (float)GameManager.Exp / (float)GameManager.ExpMaxlevelPlayer[GameManager.levelPlayer - 1], 1f, 1f);
+            clipExp.ClipRect = new Rect(0f, clipExp.ClipRect.y + (float)GameManager.Exp / GameManager.ExpMaxlevelPlayer[GameManager.levelPlayer - 1], 1f, 1f);
         }
         else
         {
@@ -549,12 +549,7 @@ public class UIGamePlayController : MonoBehaviour
     /// </summary>
     bool checkListEnemyDie(int number)
     {
-        bool temp = false;
-        if (GameManager.AllEnemy.Count <= number)
-            temp = true;
-        else
-            temp = false;
-        return temp;
+        return GameManager.AllEnemy.Count <= number;
     }
 
     void InstanceEnemy()
@@ -865,7 +860,7 @@ public class UIGamePlayController : MonoBehaviour
         {
             GameManager.Exp = GameManager.Exp + ExpS;
             // Each kill raises the bar by ExpS divided by the current level's cap.
-            clipExp.ClipRect = new Rect(0f, clipExp.ClipRect.y + (float)ExpS / (float)GameManager.ExpMaxlevelPlayer[GameManager.levelPlayer - 1], 1f, 1f);
+            clipExp.ClipRect = new Rect(0f, clipExp.ClipRect.y + (float)ExpS / GameManager.ExpMaxlevelPlayer[GameManager.levelPlayer - 1], 1f, 1f);
             if (GameManager.Exp >= GameManager.ExpMaxlevelPlayer[GameManager.levelPlayer - 1])
             {
                 // When the cap is reached, experience resets to 0, so any experience above the cap

@@ -92,7 +92,7 @@ public class ZodiacController : MonoBehaviour
                 SetZodiac();
                 skillTree.SetSelectedZodiac(type);
             }else
-			selectMapCon.gameObject.GetComponent<SelectMapController> ().ChangeColortextGem ();
+			selectMapCon.ChangeColortextGem ();
         }else if (GameManager.levelZodiac[type] < 10)
         {
             if (GameManager.totalCoin >= price)
@@ -101,7 +101,7 @@ public class ZodiacController : MonoBehaviour
                 GameManager.levelZodiac[type]++;
                 SetZodiac();
             }else
-			selectMapCon.gameObject.GetComponent<SelectMapController> ().ChangeColortextCoin ();
+			selectMapCon.ChangeColortextCoin ();
         }
 
     }
