@@ -102,22 +102,22 @@ public class SystemPackController : MonoBehaviour {
         // product being bought.
         switch (idPay) {
 		case 0:
-			InappController.Buy ("com.mirorex.stickman.ghost2.pay.starterpack");
+			InappController.Buy (InappController.pack_1);
 			break;
 		case 1:
-			InappController.Buy ("com.mirorex.stickman.ghost2.pay.sniperpack");
+			InappController.Buy (InappController.pack_2);
 			break;
 		case 2:
-			InappController.Buy ("com.mirorex.stickman.ghost2.pay.ninjapack");
+			InappController.Buy (InappController.pack_3);
 			break;
 		case 3:
-			InappController.Buy ("com.mirorex.stickman.ghost2.pay.warriorpack");
+			InappController.Buy (InappController.pack_4);
 			break;
 		case 4:
-			InappController.Buy ("com.mirorex.stickman.ghost2.pay.guitarpack");
+			InappController.Buy (InappController.pack_5);
 			break;
 		case 5:
-			InappController.Buy ("com.mirorex.stickman.ghost2.pay.hammerpack");
+			InappController.Buy (InappController.pack_6);
 			break;
 		}
 		// Hidden at once after the request, whatever the purchase result, so the same pack can't

@@ -471,7 +471,7 @@ public class UIGamePlayController : MonoBehaviour
             StartCoroutine(AfterWin());
             if (!GameManager.isArena)
             {
-                Social.ReportScore(GameManager.countEnemy, "YOUR_LEADERBOARD_ID", (bool success) => {
+                Social.ReportScore(GameManager.countEnemy, InappController.leaderboardID, (bool success) => {
                     Debug.Log(success ? "Reported score successfully" : "Failed to report score");
                 });
             }
