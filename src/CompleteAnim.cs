@@ -76,12 +76,12 @@ public class CompleteAnim : Photon.MonoBehaviour, IPunObservable
 				{
 					if (_parent != null && _parent.GetComponent<PlayerArena>().team != ArenaController.listPlayerArena[i].team)
 					{
-						ArenaController.listPlayerArena[i].get_HitPlayerPVP(damage, _parent);
+						ArenaController.listPlayerArena[i].HitPlayerPVP(damage, _parent);
 					}
 				}
 				else if (distance < distanceCanAttack && ArenaController.listPlayerArena[i].transform.position.x >= base.transform.position.x && isR && _parent != null && _parent.GetComponent<PlayerArena>().team != ArenaController.listPlayerArena[i].team)
 				{
-					ArenaController.listPlayerArena[i].get_HitPlayerPVP(damage, _parent);
+					ArenaController.listPlayerArena[i].HitPlayerPVP(damage, _parent);
 				}
 			}
 			return;
@@ -109,7 +109,7 @@ public class CompleteAnim : Photon.MonoBehaviour, IPunObservable
 		{
 			if (type == 5 && other.gameObject.CompareTag("Player") && other.gameObject != _parent && _parent != null && _parent.GetComponent<PlayerArena>().team != other.gameObject.GetComponent<PlayerArena>().team)
 			{
-				other.gameObject.GetComponentInParent<PlayerArena>().get_HitPlayerPVP(damage, _parent);
+				other.gameObject.GetComponentInParent<PlayerArena>().HitPlayerPVP(damage, _parent);
 			}
 		}
 		else if (type == 5 && other.gameObject.CompareTag("Enemy"))

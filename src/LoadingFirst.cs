@@ -7,13 +7,13 @@ using System.Collections;
 /// </summary>
 public class LoadingFirst : MonoBehaviour {
     public tk2dClippedSprite clipBar;
-    float tam;
+    float stepPercent;
     public Transform Player;
 
     void Start () {
         GameManager.isMSGamePlay = false;
         Time.timeScale = 1;
-        tam = 1.665f;
+        stepPercent = 1.665f;
         StartCoroutine(EndLoading());
     }
 
@@ -25,9 +25,9 @@ public class LoadingFirst : MonoBehaviour {
         {
        
             yield return new WaitForSeconds(0.02f);
-            clipBar.ClipRect = new Rect(clipBar.ClipRect.x+ tam / 100f, 0, 1, 1);
+            clipBar.ClipRect = new Rect(clipBar.ClipRect.x+ stepPercent / 100f, 0, 1, 1);
             // The player icon moves along with the bar, from -4.1 to about 4.05 at the last step.
-            Player.position = new Vector3(-4.1f+tam * i *8.3f/ 100f, Player.position.y, 0);
+            Player.position = new Vector3(-4.1f+stepPercent * i *8.3f/ 100f, Player.position.y, 0);
         }
         yield return new WaitForSeconds(0.5f);
         SceneManager.LoadScene("Menu");

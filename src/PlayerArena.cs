@@ -10,7 +10,7 @@ public class PlayerArena : Photon.MonoBehaviour
         ArenaController.listPlayerArena.Add(this);
     }
 
-    public void get_HitPlayerPVP(int damage, GameObject attacker)
+    public void HitPlayerPVP(int damage, GameObject attacker)
     {
         if (hp <= 0)
         {

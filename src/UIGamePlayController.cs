@@ -21,7 +21,7 @@ public class UIGamePlayController : MonoBehaviour
     public tk2dTextMesh  textMeshMaxWave, textMeshWave;
     GameObject enemy;
     public GameObject Player, systemJoytick, btnPause;
-    private List<int> listTam = new List<int>();
+    private List<int> listIndexEnemy = new List<int>();
     int EnemyEndless=8;
     private int ExpS;
     public tk2dClippedSprite clipExp,clipSpecial;
@@ -412,18 +412,18 @@ public class UIGamePlayController : MonoBehaviour
 
     /// <summary>
     /// Spawns and immediately despawns one of each distinct enemy type in the stage. This fills the
-    /// pool before the waves start. listTam keeps the distinct ids, which are reused later for the
-    /// extra batches on boss stages.
+    /// pool before the waves start. listIndexEnemy keeps the distinct ids, which are reused later
+    /// for the extra batches on boss stages.
     /// </summary>
     void checkIndexEnemy()
     {
-        listTam.Clear();
+        listIndexEnemy.Clear();
         for (int i = 0; i < GameManager.DataInstace[crrStage].Length; i++)
         {
             for (int j = 0; j < GameManager.DataInstace[crrStage][i].Length; j++)
             {
                 IndexEnemy = GameManager.DataInstace[crrStage][i][j];
-                if (!listTam.Contains(IndexEnemy))
+                if (!listIndexEnemy.Contains(IndexEnemy))
                 {
                     GameObject _enemy = Resources.Load("Enemy/" + IndexEnemy) as GameObject;
                     if (_enemy == null)
@@ -432,7 +432,7 @@ public class UIGamePlayController : MonoBehaviour
                     }
                     enemy = pool.Spawn( _enemy, new Vector3(0, -2.05f, 0), Quaternion.identity).gameObject;
                     pool.Despawn(enemy.transform);
-                    listTam.Add(IndexEnemy);
+                    listIndexEnemy.Add(IndexEnemy);
                 }
             }
         }
@@ -630,7 +630,7 @@ public class UIGamePlayController : MonoBehaviour
         // countTurnEndless counts this batch up to randomEnemy, then resets for the next batch.
         countTurnEndless = countTurnEndless + 1;
         PosInstance = new Vector3(UnityEngine.Random.Range(-11, 18), -2.05f, 0);
-        GameObject spawned = pool.Spawn(Resources.Load("Enemy/" + listTam[UnityEngine.Random.Range(0, listTam.Count)]) as GameObject, PosInstance, Quaternion.identity).gameObject;
+        GameObject spawned = pool.Spawn(Resources.Load("Enemy/" + listIndexEnemy[UnityEngine.Random.Range(0, listIndexEnemy.Count)]) as GameObject, PosInstance, Quaternion.identity).gameObject;
         spawned.gameObject.GetComponent<EnemyController>().EnemyKilled += OnDeath;
         GameManager.AllEnemy.Add(spawned);
         if (countTurnEndless < randomEnemy)
@@ -669,7 +669,7 @@ public class UIGamePlayController : MonoBehaviour
     }
 
 
-    private int countKill1,levelEndless;
+    private int countKillEndless,levelEndless;
 
     /// <summary>
     /// levelEndless must stay within 0..10 to index the tables. The callers cap it at 10.
@@ -692,10 +692,10 @@ public class UIGamePlayController : MonoBehaviour
         {
             PosInstance = new Vector3(UnityEngine.Random.Range(-11, 18), -1.6f, 0);
         }
-        GameObject tamenemy = Instantiate(Resources.Load("Enemy/" + Enemy), PosInstance, Quaternion.identity) as GameObject;
-        tamenemy.gameObject.GetComponent<EnemyController>().SetDataEndless(Ihp, Idmg, ICoin);
-        tamenemy.gameObject.GetComponent<EnemyController>().EnemyKilled += OnDeath;
-        GameManager.AllEnemy.Add(tamenemy);
+        GameObject spawned = Instantiate(Resources.Load("Enemy/" + Enemy), PosInstance, Quaternion.identity) as GameObject;
+        spawned.gameObject.GetComponent<EnemyController>().SetDataEndless(Ihp, Idmg, ICoin);
+        spawned.gameObject.GetComponent<EnemyController>().EnemyKilled += OnDeath;
+        GameManager.AllEnemy.Add(spawned);
         if (countTurnEndless < EnemyEndless)
         {
             Invoke("SinhConEndless", 0.1f);
@@ -712,7 +712,7 @@ public class UIGamePlayController : MonoBehaviour
         // Kill-count tiers. countBoss must equal the tier's position, so each tier's boss appears
         // exactly once and each boss raises levelEndless by one step. The scaled stats are reread
         // after every batch.
-        if (countKill1 >= 10 && countKill1 < 40)
+        if (countKillEndless >= 10 && countKillEndless < 40)
         {
             if (countBoss == 0)
             {
@@ -723,7 +723,7 @@ public class UIGamePlayController : MonoBehaviour
             }
             checkIhpAndIdmg();
         }
-        else if (countKill1 >= 40 && countKill1 < 80)
+        else if (countKillEndless >= 40 && countKillEndless < 80)
         {
             if (countBoss == 1)
             {
@@ -734,7 +734,7 @@ public class UIGamePlayController : MonoBehaviour
             }
             checkIhpAndIdmg();
         }
-        else if (countKill1 >= 80 && countKill1 < 150)
+        else if (countKillEndless >= 80 && countKillEndless < 150)
         {
             if (countBoss == 2)
             {
@@ -745,7 +745,7 @@ public class UIGamePlayController : MonoBehaviour
             }
             checkIhpAndIdmg();
         }
-        else if (countKill1 >= 150 && countKill1 < 400)
+        else if (countKillEndless >= 150 && countKillEndless < 400)
         {
             if (countBoss == 3)
             {
@@ -757,7 +757,7 @@ public class UIGamePlayController : MonoBehaviour
             checkIhpAndIdmg();
         }
 
-        else if (countKill1 >= 400 && countKill1 < 700)
+        else if (countKillEndless >= 400 && countKillEndless < 700)
         {
             if (countBoss == 4)
             {
@@ -769,7 +769,7 @@ public class UIGamePlayController : MonoBehaviour
             checkIhpAndIdmg();
         }
 
-        else if (countKill1 >= 700 && countKill1 < 1200)
+        else if (countKillEndless >= 700 && countKillEndless < 1200)
         {
             if (countBoss == 5)
             {
@@ -782,7 +782,7 @@ public class UIGamePlayController : MonoBehaviour
 
         }
 
-        else if (countKill1 >= 1200 && countKill1 < 2000)
+        else if (countKillEndless >= 1200 && countKillEndless < 2000)
         {
             if (countBoss == 6)
             {
@@ -795,7 +795,7 @@ public class UIGamePlayController : MonoBehaviour
             checkIhpAndIdmg();
         }
 
-        else if (countKill1 >= 2000 && countKill1 < 3500)
+        else if (countKillEndless >= 2000 && countKillEndless < 3500)
         {
             if (countBoss == 7)
             {
@@ -807,7 +807,7 @@ public class UIGamePlayController : MonoBehaviour
             checkIhpAndIdmg();
         }
 
-        else if (countKill1 >= 3500 && countKill1 < 5000)
+        else if (countKillEndless >= 3500 && countKillEndless < 5000)
         {
             if (countBoss == 8)
             {
@@ -825,9 +825,9 @@ public class UIGamePlayController : MonoBehaviour
             {
                 InstanceBossEndless(30);
                 countBoss = 0;
-                // countBoss and countKill1, which selects the tier, start again from 0 here, so the
+                // countBoss and countKillEndless, which selects the tier, start again from 0 here, so the
                 // tiers and their bosses come round again.
-                countKill1 = 0;
+                countKillEndless = 0;
                 if (levelEndless < 10)
                     levelEndless++;
             }
@@ -855,7 +855,7 @@ public class UIGamePlayController : MonoBehaviour
     public void OnDeath(object sender, EventArgs e)
     {
         countKill = countKill + 1;
-        countKill1 = countKill1 + 1;
+        countKillEndless = countKillEndless + 1;
         if (GameManager.levelPlayer < 100)
         {
             GameManager.Exp = GameManager.Exp + ExpS;
