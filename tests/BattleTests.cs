@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 8-13: wave, boss and endless battles, loss, pause, health buff, tutorial; the battle rules.
+// Wave, boss and endless battles, loss, pause, health buff, tutorial; the battle rules.
 public class BattleTests : GameTest
 {
     const string Win = "SystemWin(Clone)", Lose = "SystemLose(Clone)";
