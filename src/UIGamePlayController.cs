@@ -825,8 +825,8 @@ public class UIGamePlayController : MonoBehaviour
             {
                 InstanceBossEndless(30);
                 countBoss = 0;
-                // countBoss and countKillEndless, which selects the tier, start again from 0 here, so the
-                // tiers and their bosses come round again.
+                // countBoss and countKillEndless, which selects the tier, start again from 0 here,
+                // so the tiers and their bosses come round again.
                 countKillEndless = 0;
                 if (levelEndless < 10)
                     levelEndless++;

@@ -72,7 +72,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        static List<(BoxCollider2D, BoxCollider2D)> touching = new List<(BoxCollider2D, BoxCollider2D)>();
+        static HashSet<(BoxCollider2D, BoxCollider2D)> touching = new HashSet<(BoxCollider2D, BoxCollider2D)>();
 
         // Hit: the first active BoxCollider2D on a masked layer that overlaps the box swept along direction.
         public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask)
@@ -97,17 +97,18 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             List<BoxCollider2D> boxes = Boxes().ToList();
+            List<Rigidbody2D> bodies = boxes.Select(b => b.GetComponent<Rigidbody2D>()).ToList();
             foreach (Rigidbody2D body in Engine.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Rigidbody2D>()).Where(r => r != null).ToList())
             {
                 body.velocity += new Vector2(0, -9.81f * body.gravityScale * dt);
                 body.transform.position += (Vector3)(body.velocity * dt);
             }
-            var now = new List<(BoxCollider2D, BoxCollider2D)>();
+            var now = new HashSet<(BoxCollider2D, BoxCollider2D)>();
             for (int i = 0; i < boxes.Count; i++)
                 for (int j = i + 1; j < boxes.Count; j++)
                 {
                     BoxCollider2D a = boxes[i], b = boxes[j];
-                    Rigidbody2D ra = a.GetComponent<Rigidbody2D>(), rb = b.GetComponent<Rigidbody2D>();
+                    Rigidbody2D ra = bodies[i], rb = bodies[j];
                     Vector3 p = b.transform.position;
                     if (ra == null && rb == null || a.gameObject == b.gameObject || !Overlaps(a, p.x - b.size.x / 2, p.x + b.size.x / 2, p.y - b.size.y / 2, p.y + b.size.y / 2))
                         continue;
